@@ -209,7 +209,11 @@ namespace UnityEngine
             if (!methods.TryGetValue(key, out var info))
                 methods[key] = info = key.Item1.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (info != null)
-                Run(() => info.Invoke(script, null) != null);
+                Run(() =>
+                {
+                    info.Invoke(script, null);
+                    return true;
+                });
         }
 
         static bool Run(Func<bool> step)
