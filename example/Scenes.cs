@@ -13,7 +13,7 @@ public static class Scenes
 {
     public static readonly XboxController[] Pads = { XboxController.First, XboxController.Second, XboxController.Third, XboxController.Fourth };
     static readonly PLAYER[] Players = { PLAYER.GREEN, PLAYER.BLUE, PLAYER.YELLOW, PLAYER.RED };
-    static readonly string[] Colours = { "Green", "Blue", "Yellow", "Red" };
+    public static readonly string[] Colours = { "Green", "Blue", "Yellow", "Red" };
 
     /// <summary>The court's characters: name, then the change to population, power, gold and food.</summary>
     static readonly (string name, float population, float power, float gold, float food)[] Events =

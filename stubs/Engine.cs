@@ -158,7 +158,7 @@ namespace UnityEngine
 
         static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { active = source.active };
+            var copy = new GameObject(source.name);
             copy.transform.SetParent(parent);
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -166,6 +166,8 @@ namespace UnityEngine
                 map[c] = copy.Add(c.GetType());
             foreach (Transform child in source.transform)
                 Copy(child.gameObject, copy.transform, map);
+            if (!source.activeSelf)
+                copy.SetActive(false);
             return copy;
         }
 

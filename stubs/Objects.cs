@@ -36,11 +36,10 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene;
-        internal bool active = true;
 
         public Transform transform { get; }
-        public bool activeSelf => active;
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeSelf { get; private set; } = true;
+        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject(string name = "GameObject")
         {
@@ -66,7 +65,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            active = value;
+            activeSelf = value;
             if (value)
                 Engine.WakeTree(this);
         }

@@ -143,7 +143,7 @@ public class JobTests
             Press(pad, picks[pad - 1].Item1);
             Press(pad, picks[pad - 1].Item2);
         }
-        foreach (var colour in new[] { "Green", "Blue", "Yellow", "Red" })
+        foreach (var colour in Scenes.Colours)
         {
             Assert.True(Find(colour + " likes").activeSelf);
             Assert.True(Find(colour + " dislikes").activeSelf);
@@ -217,8 +217,9 @@ public class JobTests
         Assert.Equal(expected, Totals());
 
         Run(1.5f);
-        var sliders = new[] { "Population", "Power", "Gold", "Food" }.Select(r => Find<Slider>(r + " slider")).ToArray();
-        var icons = new[] { "Population", "Power", "Gold", "Food" }.Select(r => Find<SpriteRenderer>(r + " icon")).ToArray();
+        var kinds = new[] { "Population", "Power", "Gold", "Food" };
+        var sliders = kinds.Select(r => Find<Slider>(r + " slider")).ToArray();
+        var icons = kinds.Select(r => Find<SpriteRenderer>(r + " icon")).ToArray();
         var resources = ResourceManager.Instance;
         for (int r = 0; r < 4; r++)
         {
@@ -231,12 +232,11 @@ public class JobTests
         // Liked highest and disliked lowest each score one, ties counting.
         int Score(int like, int dislike) => (expected[like] == expected.Max() ? 1 : 0) + (expected[dislike] == expected.Min() ? 1 : 0);
         var scores = new[] { Score(3, 2), Score(1, 3), Score(0, 1), Score(2, 0) };
-        var colours = new[] { "Green", "Blue", "Yellow", "Red" };
         for (int p = 0; p < 4; p++)
         {
             Assert.Equal(scores[p], GameUtility.AllPlayers[(PLAYER)p].points);
-            Assert.Equal(scores[p] + " Points", Find<TextMeshProUGUI>(colours[p] + " points").text);
-            Assert.Equal(scores[p], Find<Transform>(colours[p] + " tally").childCount);
+            Assert.Equal(scores[p] + " Points", Find<TextMeshProUGUI>(Scenes.Colours[p] + " points").text);
+            Assert.Equal(scores[p], Find<Transform>(Scenes.Colours[p] + " tally").childCount);
         }
         Assert.True(day1[0].transform.position.y > 1);
         Assert.True(day1[2].transform.position.y > 1);
