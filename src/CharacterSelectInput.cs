@@ -22,6 +22,7 @@ public class CharacterSelectInput : MonoBehaviour
     {
         likes = RESOURCE_CHANGED.NONE;
         dislikes = RESOURCE_CHANGED.NONE;
+        SelectOver = false;
     }
 
     // Update is called once per frame
@@ -92,9 +93,8 @@ public class CharacterSelectInput : MonoBehaviour
                 }
             }
 
-            // GetButtonUp is called without a controller, so releasing Start on any pad cancels
-            // every pending countdown and fades the court text out.
-            if (XboxCtrlrInput.XCI.GetButtonUp(XboxCtrlrInput.XboxButton.Start))
+            // Releasing Start on this pad cancels its pending countdown and fades the court text out.
+            if (XboxCtrlrInput.XCI.GetButtonUp(XboxCtrlrInput.XboxButton.Start, controller))
             {
                 if (GameStartDelay != null)
                 {

@@ -12,6 +12,7 @@ public class CourtNotify : MonoBehaviour
 {
     TextMeshProUGUI notifyText;
     Animation notifyAnimation;
+    Coroutine notifyFade;
 
     public void NotifyText(string text)
     {
@@ -19,9 +20,11 @@ public class CourtNotify : MonoBehaviour
         notifyText.text = text;
         notifyAnimation.Stop();
         notifyAnimation.Play();
-        // Earlier fade coroutines keep running, so an older one can start fading a newer message
-        // before its own 3 seconds are up.
-        StartCoroutine(NotifyFade());
+        if (notifyFade != null)
+        {
+            StopCoroutine(notifyFade);
+        }
+        notifyFade = StartCoroutine(NotifyFade());
     }
 
     IEnumerator NotifyFade()

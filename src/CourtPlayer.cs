@@ -20,9 +20,8 @@ public class CourtPlayer : MonoBehaviour
     {
         game = FindObjectOfType<CourtGame>();
 
-        // Dictionary.Add throws if this PLAYER is already a key. The static dictionary is never
-        // cleared in what is shown, so a second court scene load would throw.
-        GameUtility.AllPlayers.Add(player, this);
+        // Replaces the entry that an earlier court scene left in the static dictionary.
+        GameUtility.AllPlayers[player] = this;
         points = 0;
 
         // Preferences come from GameUtility statics set by LockInPreferences during character

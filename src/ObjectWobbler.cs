@@ -31,7 +31,7 @@ public class ObjectWobbler : MonoBehaviour
             // second.
             myWobbleTimer += Time.deltaTime / myWobbleData.myDuration;
 
-            gameObject.transform.localScale = Vector3.Lerp(myStartLerpVector, myMaxLerpVector, myWobbleData.myWobbleCurve.Evaluate(myWobbleTimer));
+            myWobbleTransform.transform.localScale = Vector3.Lerp(myStartLerpVector, myMaxLerpVector, myWobbleData.myWobbleCurve.Evaluate(myWobbleTimer));
 
 
             if (myWobbleTimer >= 1)
@@ -49,17 +49,17 @@ public class ObjectWobbler : MonoBehaviour
         // Snapping back to the start scale before it is re-captured stops an interrupted or
         // looping wobble from compounding onto a half-scaled size.
         if (myIsWobbling == true)
-            gameObject.transform.localScale = myStartLerpVector;
+            myWobbleTransform.transform.localScale = myStartLerpVector;
 
         myWobbleData = aWobbleData;
         myWobbleTimer = 0;
-        myStartLerpVector = gameObject.transform.localScale;
+        myStartLerpVector = myWobbleTransform.transform.localScale;
 
         // Peak scale is start plus vector times power: start (1,1,1), vector one and power 0.5
         // give (1.5,1.5,1.5).
         myMaxLerpVector = myWobbleData.myWobbleVector;
         myMaxLerpVector *= myWobbleData.myWobblePower;
-        myMaxLerpVector += gameObject.transform.localScale;
+        myMaxLerpVector += myWobbleTransform.transform.localScale;
 
         myIsWobbling = true;
     }
@@ -71,7 +71,7 @@ public class ObjectWobbler : MonoBehaviour
         if (myIsWobbling)
         {
             myIsWobbling = false;
-            gameObject.transform.localScale = myStartLerpVector;
+            myWobbleTransform.transform.localScale = myStartLerpVector;
         }
     }
 }

@@ -16,7 +16,7 @@ public class PlayerSelectionInput : MonoBehaviour
     Coroutine co;
     void Start()
     {
-        
+        playersReady = 0;
     }
 
     void Update()

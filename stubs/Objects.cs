@@ -59,6 +59,9 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             var c = (T)Add(typeof(T));
+            // As in the editor, where a component added to a scene gets OnValidate.
+            if (c is MonoBehaviour m)
+                Engine.Call(m, "OnValidate");
             Engine.Wake(this);
             return c;
         }

@@ -43,7 +43,6 @@ public class JobTests
 
     static void StartCourt()
     {
-        GameUtility.AllPlayers.Clear();
         GameUtility.SetLikes(PLAYER.GREEN, RESOURCE_CHANGED.FOOD, RESOURCE_CHANGED.GOLD);
         GameUtility.SetLikes(PLAYER.BLUE, RESOURCE_CHANGED.POWER, RESOURCE_CHANGED.FOOD);
         GameUtility.SetLikes(PLAYER.YELLOW, RESOURCE_CHANGED.POPULATION, RESOURCE_CHANGED.POWER);
@@ -104,7 +103,6 @@ public class JobTests
     [Fact]
     public void LobbyJoinsCancelsReadiesAndOpensTheSelectOnceTwoPadsAreReady()
     {
-        typeof(PlayerSelectionInput).GetField("playersReady", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         Engine.Load("SelectCharacters");
         var slot = Find("Pad 1").transform.Find("Slot").GetComponent<Image>();
         var ready = Find("Pad 1").transform.Find("Ready").GetComponent<Image>();
@@ -122,12 +120,15 @@ public class JobTests
         Assert.Equal("SelectCharacters", Engine.Scene);
         Press(2, XboxButton.Start);
         Assert.Equal("Select", Engine.Scene);
+
+        Engine.Load("SelectCharacters");
+        Press(1, XboxButton.Start);
+        Assert.Equal("SelectCharacters", Engine.Scene);
     }
 
     [Fact]
     public void CharacterSelectLocksEveryPickAfterStartIsHeldAndThenOpensTheCourt()
     {
-        CharacterSelectInput.SelectOver = false;
         foreach (PLAYER player in new[] { PLAYER.GREEN, PLAYER.BLUE, PLAYER.YELLOW, PLAYER.RED })
             GameUtility.SetLikes(player, RESOURCE_CHANGED.NONE, RESOURCE_CHANGED.NONE);
         Engine.Load("Select");
@@ -167,7 +168,10 @@ public class JobTests
 
         Press(2, XboxButton.Start);
         Assert.Equal("Court", Engine.Scene);
-        CharacterSelectInput.SelectOver = false;
+
+        Engine.Load("Select");
+        Press(2, XboxButton.Start);
+        Assert.Equal("Select", Engine.Scene);
     }
 
     [Fact]
