@@ -12,7 +12,7 @@ using XboxCtrlrInput;
 public static class Scenes
 {
     public static readonly XboxController[] Pads = { XboxController.First, XboxController.Second, XboxController.Third, XboxController.Fourth };
-    static readonly PLAYER[] Players = { PLAYER.GREEN, PLAYER.BLUE, PLAYER.YELLOW, PLAYER.RED };
+    public static readonly PLAYER[] Players = { PLAYER.GREEN, PLAYER.BLUE, PLAYER.YELLOW, PLAYER.RED };
     public static readonly string[] Colours = { "Green", "Blue", "Yellow", "Red" };
 
     /// <summary>The court's characters: name, then the change to population, power, gold and food.</summary>
@@ -255,7 +255,6 @@ public static class Scenes
     static ObjectWobbler Thumb(string name)
     {
         var thumb = Add<ObjectWobbler>(name);
-        thumb.myWobbleTransform = thumb.gameObject;
         thumb.gameObject.SetActive(false);
         return thumb;
     }

@@ -129,7 +129,7 @@ public class JobTests
     [Fact]
     public void CharacterSelectLocksEveryPickAfterStartIsHeldAndThenOpensTheCourt()
     {
-        foreach (PLAYER player in new[] { PLAYER.GREEN, PLAYER.BLUE, PLAYER.YELLOW, PLAYER.RED })
+        foreach (var player in Scenes.Players)
             GameUtility.SetLikes(player, RESOURCE_CHANGED.NONE, RESOURCE_CHANGED.NONE);
         Engine.Load("Select");
         var courtText = Find<TextMeshProUGUI>("Court text");
