@@ -83,9 +83,8 @@ public class CharacterSelectInput : MonoBehaviour
             //Tell the Select Character Screen that this Player is ready
             if (XboxCtrlrInput.XCI.GetButtonDown(XboxCtrlrInput.XboxButton.Start, controller))
             {
-                // Compares against 0 rather than NONE, so this only gates correctly while NONE is
-                // the enum's zero value; both a like and a dislike must be chosen first.
-                if (likes != 0 && dislikes != 0)
+                // Both a like and a dislike must be chosen first.
+                if (likes != RESOURCE_CHANGED.NONE && dislikes != RESOURCE_CHANGED.NONE)
                 {
                     GameStartDelay = StartCoroutine(StartGameDelay());
                     GameStartDelayisActive = true;
