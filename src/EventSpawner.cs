@@ -39,10 +39,10 @@ public class EventSpawner : MonoBehaviour
 
         // Needs the child hierarchy EventSpawnPosition with SpawnPos 1, 2 and 3 below it; if a
         // name is missing, Find returns null and this throws.
-        Transform SpeechBubble = transform.Find("EventSpawnPosition");
-        EventSpawn_1 = SpeechBubble.transform.Find("SpawnPos 1").gameObject;
-        EventSpawn_2 = SpeechBubble.transform.Find("SpawnPos 2").gameObject;
-        EventSpawn_3 = SpeechBubble.transform.Find("SpawnPos 3").gameObject;
+        Transform spawnPosition = transform.Find("EventSpawnPosition");
+        EventSpawn_1 = spawnPosition.Find("SpawnPos 1").gameObject;
+        EventSpawn_2 = spawnPosition.Find("SpawnPos 2").gameObject;
+        EventSpawn_3 = spawnPosition.Find("SpawnPos 3").gameObject;
 
         EventLibary.ResetEvents();
     }
