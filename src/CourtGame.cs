@@ -250,7 +250,7 @@ public class CourtGame : MonoBehaviour
                 points += 1;
             }
 
-            player.points += (points);
+            player.points += points;
 
             if (player.player == PLAYER.GREEN)
             {
@@ -319,7 +319,7 @@ public class CourtGame : MonoBehaviour
 
         while(Timer < dayTimer)
         {
-            sliderTimer.value = Timer / (dayTimer);
+            sliderTimer.value = Timer / dayTimer;
             SliderFill.color = SliderGradient.Evaluate(Timer/dayTimer);
             Timer += Time.deltaTime;
 

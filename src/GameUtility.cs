@@ -33,9 +33,7 @@ public static class GameUtility
 
     public static PLAYER GetPlayer(CourtPlayer pl)
     {
-        // pl is already a CourtPlayer, so this looks up the CourtPlayer component on its own
-        // GameObject.
-        return pl.GetComponent<CourtPlayer>().player;
+        return pl.player;
     }
     
     public static void ResetVotes()
